@@ -265,6 +265,7 @@ namespace Lorlevo.SharePoint.Features
             }
             catch (Exception ex)
             {
+                WriteToLog(ex.Message);
                 Label l = new Label();
                 l.Text = ex.Message;
                 this.Controls.Add(l);
